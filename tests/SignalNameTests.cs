@@ -1,0 +1,149 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ComSystem.Drivers.TELRANO;
+using Xunit;
+
+namespace ComSystem.Drivers.TELRANO.Tests
+{
+	public class SignalNameTests
+	{
+		private DeviceControl device;
+
+		private SignalName Open(string strType, string strAddress, bool bBit)
+		{
+			device = new DeviceControl();
+			device.strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Controller.dat");
+			device.ComboDeviceType.Text = strType;
+			device.EditAddress.Text = strAddress;
+			device.BitFlag = bBit;
+			return new SignalName(device);
+		}
+
+		private static ListBox List(SignalName dialog)
+		{
+			return (ListBox)dialog.Controls["lbSignalName"];
+		}
+
+		private static string[] Items(SignalName dialog)
+		{
+			string[] items = new string[List(dialog).Items.Count];
+			List(dialog).Items.CopyTo(items, 0);
+			return items;
+		}
+
+		private string Chosen()
+		{
+			return device.ComboDeviceType.Text + "/" + device.EditAddress.Text;
+		}
+
+		[Fact]
+		public void OpeningListsOneEntryPerRegisterOfTheTypesSectionAndPreselectsTheAddress()
+		{
+			SignalName dialog = Open("F", "003", false);
+			Assert.Equal(new string[] { "F001 Output frequency", "F002 Acceleration time (high)", "F003 Status word", "F004 Deceleration time" }, Items(dialog));
+			Assert.Equal("F003 Status word", List(dialog).SelectedItem);
+
+			dialog = Open("05_", "01", false);
+			Assert.Equal(new string[] { "01_00 Write parameter", "01_01 Read parameter", "05_00 Run command", "05_01 Frequency reference" }, Items(dialog));
+			Assert.Equal("05_01 Frequency reference", List(dialog).SelectedItem);
+
+			dialog = Open("F", "009", false);
+			Assert.Equal(0, List(dialog).SelectedIndex);
+
+			device = new DeviceControl();
+			device.strPath = "missing.dat";
+			device.ComboDeviceType.Text = "F";
+			Assert.Empty(Items(new SignalName(device)));
+		}
+
+		[Fact]
+		public void BitModeListsBitLinesInPlaceOfTheirRegisterAndLeavesOut01Groups()
+		{
+			SignalName dialog = Open("F", "003.01", true);
+			Assert.Equal(new string[] { "F001 Output frequency", "F002 Acceleration time (low)", "F003.00 Running", "F003.01 Forward", "F003.02 Fault", "F004 Deceleration time" }, Items(dialog));
+			Assert.Equal("F003.01 Forward", List(dialog).SelectedItem);
+
+			dialog = Open("05_", "00.01", true);
+			Assert.Equal(new string[] { "05_00.00 Stop", "05_00.01 Run", "05_01 Frequency reference" }, Items(dialog));
+			Assert.Equal("05_00.01 Run", List(dialog).SelectedItem);
+		}
+
+		[Fact]
+		public void ChoosingAnEntryWritesTypeAndAddressIntoTheDeviceControl()
+		{
+			List(Open("F", "001", false)).SelectedIndex = 2;
+			Assert.Equal("F/003", Chosen());
+
+			List(Open("05_", "01", false)).SelectedIndex = 2;
+			Assert.Equal("05_/00", Chosen());
+
+			ListBox list = List(Open("F", "001", true));
+			list.SelectedIndex = 3;
+			Assert.Equal("F/003.01", Chosen());
+			list.SelectedIndex = 5;
+			Assert.Equal("F/004.00", Chosen());
+		}
+
+		[Fact]
+		public void SelectAppliesTheSelectionAndCancelRestoresTheOpeningValues()
+		{
+			SignalName dialog = Open("F", "001", false);
+			dialog.Show();
+			List(dialog).SelectedIndex = 3;
+			((Button)dialog.Controls["btSelect"]).PerformClick();
+			Assert.False(dialog.Visible);
+			Assert.Equal("F/004", Chosen());
+
+			dialog = Open("F", "002", false);
+			dialog.Show();
+			List(dialog).SelectedIndex = 3;
+			((Button)dialog.Controls["btCancle"]).PerformClick();
+			Assert.False(dialog.Visible);
+			Assert.Equal("F/002", Chosen());
+		}
+
+		[Fact]
+		public void DoubleClickOnAnEntrySelectsItAndClosesButNotOnEmptySpace()
+		{
+			SignalName dialog = Open("F", "001", false);
+			dialog.Show();
+			ListBox list = List(dialog);
+			Cursor.Position = list.PointToScreen(new Point(10, list.ItemHeight * 5));
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+			Assert.True(dialog.Visible);
+			Assert.Equal("F/001", Chosen());
+
+			list.SelectedIndex = 1;
+			Cursor.Position = list.PointToScreen(new Point(10, list.ItemHeight + 2));
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+			Assert.False(dialog.Visible);
+			Assert.Equal("F/002", Chosen());
+		}
+
+		[Fact]
+		public void ResizingMovesTheControlsByTheChangeAndKeepsTheListAboveSelect()
+		{
+			SignalName dialog = Open("F", "001", false);
+			Control list = dialog.Controls["lbSignalName"];
+			Control select = dialog.Controls["btSelect"];
+			Point search = dialog.Controls["tbSearch"].Location;
+			Point cancel = dialog.Controls["btCancle"].Location;
+			Size size = list.Size;
+			int iGap = select.Top - list.Bottom;
+
+			dialog.Size = new Size(dialog.Width + 40, dialog.Height + 30);
+			Assert.Equal(new Point(search.X, search.Y + 30), dialog.Controls["tbSearch"].Location);
+			Assert.Equal(new Point(cancel.X + 40, cancel.Y + 30), dialog.Controls["btCancle"].Location);
+			Assert.Equal(new Size(size.Width + 40, size.Height + 30), list.Size);
+
+			dialog.Size = new Size(dialog.Width, dialog.Height - 100);
+			Assert.Equal(iGap, select.Top - list.Bottom);
+			dialog.Size = new Size(dialog.Width, dialog.Height - 200);
+			dialog.Size = new Size(dialog.Width, dialog.Height + 300);
+			Assert.Equal(iGap, select.Top - list.Bottom);
+		}
+	}
+}
