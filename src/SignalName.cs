@@ -144,6 +144,8 @@ namespace ComSystem.Drivers.TELRANO
 			this.tbSearch.TextAlign = ((System.Windows.Forms.HorizontalAlignment)(resources.GetObject("tbSearch.TextAlign")));
 			this.tbSearch.Visible = ((bool)(resources.GetObject("tbSearch.Visible")));
 			this.tbSearch.WordWrap = ((bool)(resources.GetObject("tbSearch.WordWrap")));
+			this.tbSearch.KeyDown += new System.Windows.Forms.KeyEventHandler(this.tbSearch_KeyDown);
+			this.tbSearch.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.tbSearch_PreviewKeyDown);
 			// 
 			// btSearch
 			// 
@@ -534,6 +536,12 @@ namespace ComSystem.Drivers.TELRANO
 			}
 		}
 
+		private void tbSearch_PreviewKeyDown(object sender, System.Windows.Forms.PreviewKeyDownEventArgs e)
+		{
+			// Enter goes to tbSearch_KeyDown, not to the AcceptButton.
+			e.IsInputKey = (e.KeyCode==Keys.Return);
+		}
+
 		private void lb_DoubleClick(object sender, System.EventArgs e)
 		{
 			try
@@ -568,7 +576,7 @@ namespace ComSystem.Drivers.TELRANO
 			// ends after one pass.
 			do{
 				//search the signal name the input string start
-				for(int j=iSrhIndex+1;j<lbSignalName.Items.Count;j++)
+				for(int j=iSrhIndex+1;j<lbSignalName.Items.Count && i<lbSignalName.Items.Count;j++)
 				{
 					i++;
 					strItem=lbSignalName.Items[j].ToString();

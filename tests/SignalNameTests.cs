@@ -34,6 +34,17 @@ namespace ComSystem.Drivers.TELRANO.Tests
 			return items;
 		}
 
+		private static void CloseMessageBox(object sender, EventArgs e)
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form.Modal)
+				{
+					form.Close();
+				}
+			}
+		}
+
 		private string Chosen()
 		{
 			return device.ComboDeviceType.Text + "/" + device.EditAddress.Text;
@@ -144,6 +155,48 @@ namespace ComSystem.Drivers.TELRANO.Tests
 			dialog.Size = new Size(dialog.Width, dialog.Height - 200);
 			dialog.Size = new Size(dialog.Width, dialog.Height + 300);
 			Assert.Equal(iGap, select.Top - list.Bottom);
+		}
+
+		[Fact]
+		public void SearchSelectsTheNextEntryContainingTheTextAndWraps()
+		{
+			// A search that finds nothing opens a message box; this closes it, so the test fails instead of waiting.
+			Timer messageBoxGuard = new Timer();
+			messageBoxGuard.Interval = 2000;
+			messageBoxGuard.Tick += new EventHandler(CloseMessageBox);
+			messageBoxGuard.Start();
+
+			SignalName dialog = Open("05_", "00", false);
+			ListBox list = List(dialog);
+			TextBox text = (TextBox)dialog.Controls["tbSearch"];
+			Button search = (Button)dialog.Controls["btSearch"];
+			dialog.Show();
+			text.Text = "01";
+			search.PerformClick();
+			Assert.Equal(0, list.SelectedIndex);
+
+			Application.DoEvents();
+			list.SelectedIndex = 2;
+			search.PerformClick();
+			Assert.Equal(3, list.SelectedIndex);
+			text.Text = "pARAm";
+			search.PerformClick();
+			Assert.Equal(0, list.SelectedIndex);
+			// Enter in the search box, as the message loop hands on a WM_KEYDOWN (0x100): checked first as a dialog key, then sent to the box.
+			Message enter = Message.Create(text.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
+			Assert.Equal(PreProcessControlState.MessageNeeded, text.PreProcessControlMessage(ref enter));
+			text.WindowTarget.OnMessage(ref enter);
+			Assert.True(dialog.Visible);
+			Assert.Equal(1, list.SelectedIndex);
+
+			dialog = Open("F", "001", true);
+			dialog.Show();
+			Application.DoEvents();
+			text = (TextBox)dialog.Controls["tbSearch"];
+			text.Text = "f004.03";
+			((Button)dialog.Controls["btSearch"]).PerformClick();
+			messageBoxGuard.Dispose();
+			Assert.Equal("F004 Deceleration time", List(dialog).SelectedItem);
 		}
 	}
 }
