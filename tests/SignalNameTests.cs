@@ -122,14 +122,15 @@ namespace ComSystem.Drivers.TELRANO.Tests
 			SignalName dialog = Open("F", "001", false);
 			dialog.Show();
 			ListBox list = List(dialog);
+			MethodInfo doubleClick = typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
 			Cursor.Position = list.PointToScreen(new Point(10, list.ItemHeight * 5));
-			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+			doubleClick.Invoke(list, new object[] { EventArgs.Empty });
 			Assert.True(dialog.Visible);
 			Assert.Equal("F/001", Chosen());
 
 			list.SelectedIndex = 1;
 			Cursor.Position = list.PointToScreen(new Point(10, list.ItemHeight + 2));
-			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+			doubleClick.Invoke(list, new object[] { EventArgs.Empty });
 			Assert.False(dialog.Visible);
 			Assert.Equal("F/002", Chosen());
 		}
