@@ -434,6 +434,8 @@ namespace ComSystem.Drivers.TELRANO
 
 		private void lb_SelectedIndexChange(object sender, System.EventArgs e)
 		{
+			// With nothing selected (an empty list), the device control keeps its values.
+			if(null == lbSignalName.SelectedItem){	return;	}
 			string	strTakeSignalName=lbSignalName.SelectedItem.ToString();
 
 			//Blin name shows on the editbox

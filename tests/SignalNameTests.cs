@@ -114,6 +114,13 @@ namespace ComSystem.Drivers.TELRANO.Tests
 			((Button)dialog.Controls["btCancle"]).PerformClick();
 			Assert.False(dialog.Visible);
 			Assert.Equal("F/002", Chosen());
+
+			// No section for the type: the list is empty, and Select closes with the values unchanged.
+			dialog = Open("A", "002", false);
+			dialog.Show();
+			((Button)dialog.Controls["btSelect"]).PerformClick();
+			Assert.False(dialog.Visible);
+			Assert.Equal("A/002", Chosen());
 		}
 
 		[Fact]
