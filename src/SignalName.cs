@@ -467,7 +467,7 @@ namespace ComSystem.Drivers.TELRANO
 			{
 				if(strTakeSignalName.Length>=usLength)
 				{
-					StrDevisesName = strTakeSignalName.Substring(0, (int)usLength);
+					StrDevisesName = strTakeSignalName.Substring(0, usLength);
 				}
 			}
 
@@ -595,7 +595,7 @@ namespace ComSystem.Drivers.TELRANO
 					}
 
 					//search the signal name the input string start
-					if( (int)strItem.IndexOf(strKeyWord) != -1)
+					if( strItem.IndexOf(strKeyWord) != -1)
 					{
 						lbSignalName.SetSelected(j, true);
 						return true;
